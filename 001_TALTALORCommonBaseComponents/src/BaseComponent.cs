@@ -1,5 +1,4 @@
 using TALTALOR.Common.Base;
-using TALTALOR.Common.Base.StatusCode;
 using TALTALOR.Common.Logging;
 using Cimetrix.CimControlFramework.Common.Commands;
 using Cimetrix.CimControlFramework.Data;
@@ -15,7 +14,7 @@ namespace TALTALOR.Common.BaseComponents
     /// <summary>
     /// Provides a generic component implementation.
     /// </summary>
-    public class BaseComponent : Component,BaseInterface
+    public class BaseComponent : Cimetrix.CimControlFramework.Equipment.Components.Component,BaseInterface
     {
         protected StatusVariable mSimulateMode;
 
@@ -27,9 +26,9 @@ namespace TALTALOR.Common.BaseComponents
 
         protected StatusVariable mOperatingModeVariable;
 
-        protected SimModeEnum mSimMode = SimModeEnum.Normal;
+        protected SimModeEnum mSimMode = SimModeEnum.Real;
 
-        protected CustomModuleState mModuleState = CustomModuleState.CustomBoot;
+        protected CustomModuleState mModuleState = CustomModuleState.NotInitialized;
 
         protected CustomOperatingMode mOperatingMode = CustomOperatingMode.Production;
 
@@ -47,11 +46,11 @@ namespace TALTALOR.Common.BaseComponents
         static BaseComponent()
         {
             ModuleToComponentState = new Dictionary<CustomModuleState, ComponentStates>();
-            ModuleToComponentState[CustomModuleState.CustomBoot] = ComponentStates.Initializing;
+            ModuleToComponentState[CustomModuleState.NotInitialized] = ComponentStates.Initializing;
             ModuleToComponentState[CustomModuleState.Idle] = ComponentStates.Idle;
-            ModuleToComponentState[CustomModuleState.Executing] = ComponentStates.Executing;
+            ModuleToComponentState[CustomModuleState.Busy] = ComponentStates.Executing;
             ModuleToComponentState[CustomModuleState.Aborting] = ComponentStates.Aborting;
-            ModuleToComponentState[CustomModuleState.Fault] = ComponentStates.Fault;
+            ModuleToComponentState[CustomModuleState.Faulted] = ComponentStates.Fault;
         }
 
         public BaseComponent(string name)
@@ -104,11 +103,11 @@ namespace TALTALOR.Common.BaseComponents
             {
                 return CommandResults.Succeeded;
             }
-            if (mModuleState == CustomModuleState.Fault)
+            if (mModuleState == CustomModuleState.Faulted)
                 return CommandResults.Failed(3.ToString());
             // Outside Service mode only Executing passes; Idle, CustomBoot and Aborting are all
             // rejected with the same code as Fault.
-            if (mModuleState != CustomModuleState.Executing)
+            if (mModuleState != CustomModuleState.Busy)
                 return CommandResults.Failed(3.ToString());
             return CommandResults.Succeeded;
         }
@@ -208,7 +207,7 @@ namespace TALTALOR.Common.BaseComponents
             // The parameter name is "Mode" here but "mode" in SetOperatingMode; the cast fails if
             // the value is not a bool.
             bool mode = (bool)request.Parameters["Mode"].GetValue();
-            SimModeEnum simmod = mode ? SimModeEnum.Simulation : SimModeEnum.Normal;
+            SimModeEnum simmod = mode ? SimModeEnum.Sim : SimModeEnum.Real;
             SetSimulateMode(simmod);
             response = new Response(e.Request, ResponseCode.Acknowledge, string.Empty);
             ServiceLocator<INotificationClientService, NotificationClientService>.Service.PostResponse(response);

@@ -28,6 +28,10 @@ namespace TALTALOR.Common.Base
         /// <summary>
         /// 失效状态
         /// </summary>
-        Faulted
+        Faulted,
+        /// <summary>
+        /// 中止中
+        /// </summary>
+        Aborting
     }
 }

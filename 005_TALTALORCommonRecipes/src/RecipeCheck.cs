@@ -90,7 +90,7 @@ namespace TALTALOR.Common.Recipes
                         var temp2 = direction.GetDirectories().SelectMany(x => x.GetFiles()).Select(x => x.Name);
                         // Only SE points are checked here; points of other measure types pass
                         // without a lookup. notFound is re-evaluated by Any, Count and First.
-                        var notFoundSERecipeNames = temp.MeasurePoints.Where(x => x.MeasureType == MeasureType.SE && !temp2.Contains(x.ProfileName)).Select(x => x.ProfileName);
+                        var notFoundSERecipeNames = temp.MeasurePoints.Where(x => x.MeasureType == MeasureType.Film && !temp2.Contains(x.ProfileName)).Select(x => x.ProfileName);
                         if (notFoundSERecipeNames.Any())
                         {
                             if (notFoundSERecipeNames.Count() == 1)

@@ -68,7 +68,7 @@ namespace TALTALOR.PeripheralProxy
 
         #region Private Pro
 
-        private SimModeEnum mPLCSimMode = SimModeEnum.Simulate;
+        private SimModeEnum mPLCSimMode = SimModeEnum.Sim;
         private OmronPLCDriverInterface mPLCDriver;
 
         private double mSetValue = 23;
@@ -101,7 +101,7 @@ namespace TALTALOR.PeripheralProxy
                     {
                         vInstanceName = mClassRealName;
                     }
-                    else if (mPLCSimMode == SimModeEnum.Simulate)
+                    else if (mPLCSimMode == SimModeEnum.Sim)
                     {
                         vInstanceName = mClassSimName;
                     }
@@ -320,6 +320,37 @@ namespace TALTALOR.PeripheralProxy
         }
 
         /// <summary>
+        /// 断开PLC真正实现
+        /// </summary>
+        /// <returns></returns>
+        protected ICommandResult PerformDisConnectServer()
+        {
+            Log.WriteIfEnabled(LogCategory.OUTPUT, Name, "PerformDisConnectServer--->>>");
+
+            try
+            {
+                // 断开PLC
+                PLCDriver.DisConnectServer();
+
+                ServiceLocator<IDataClientService, DataClientService>.Service.SetVariable(mIsConnected, false);
+
+                ServiceLocator<IDataClientService, DataClientService>.Service.TriggerEvent(mOperateCompleted);
+            }
+            catch (Exception vex)
+            {
+                Log.WriteIfEnabled(LogCategory.Error, Name, "PerformDisConnectServer Failed,"
+                      + "error:{0} ---<<<", vex.Message);
+
+                SetModuleState(CustomModuleState.Faulted);
+
+                return CommandResults.Failed(15004.ToString());
+            }
+
+            Log.WriteIfEnabled(LogCategory.OUTPUT, Name, "PerformDisConnectServer ---<<<");
+            return CommandResults.Succeeded;
+        }
+
+        /// <summary>
         /// 读取传感器温度
         /// </summary>
         /// <returns></returns>
@@ -504,7 +535,7 @@ namespace TALTALOR.PeripheralProxy
             ICommandResult vResult = null;
             // UnInitializing marks a completed shutdown, so a repeated shutdown returns success
             // without disconnecting again.
-            if (mModuleState.Equals(CustomModuleState.UnInitializing))
+            if (mModuleState.Equals(CustomModuleState.NotInitialized))
             {
                 return CommandResults.Succeeded;
             }
@@ -515,7 +546,7 @@ namespace TALTALOR.PeripheralProxy
                 vResult = base.PerformShutdown();
                 // The state is set before the base result is checked, so even a failed base
                 // shutdown marks the module as shut down and blocks a retry.
-                mModuleState = CustomModuleState.UnInitializing;
+                mModuleState = CustomModuleState.NotInitialized;
                 if (vResult.Failed)
                 {
                     Log.WriteIfEnabled(LogCategory.Error, Name, "PerformShutdown Failed, " +

@@ -1,5 +1,3 @@
-using TALTALOR.RecipeManager.RecipeRepository.Recipe.Operating;
-
 namespace TALTALOR.Common.Base.Messages
 {
     /// <summary>

@@ -1,4 +1,4 @@
-using TALTALOR.RecipeManager.RecipeRepository.Stress;
+using TALTALOR.Common.Recipes.Stress;
 
 namespace TALTALOR.Common.Base.Messages
 {
