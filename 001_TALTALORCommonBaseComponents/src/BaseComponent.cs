@@ -47,6 +47,7 @@ namespace TALTALOR.Common.BaseComponents
         {
             ModuleToComponentState = new Dictionary<CustomModuleState, ComponentStates>();
             ModuleToComponentState[CustomModuleState.NotInitialized] = ComponentStates.Initializing;
+            ModuleToComponentState[CustomModuleState.Initializing] = ComponentStates.Initializing;
             ModuleToComponentState[CustomModuleState.Idle] = ComponentStates.Idle;
             ModuleToComponentState[CustomModuleState.Busy] = ComponentStates.Executing;
             ModuleToComponentState[CustomModuleState.Aborting] = ComponentStates.Aborting;
@@ -70,22 +71,27 @@ namespace TALTALOR.Common.BaseComponents
 
         public void SetSimMode(SimModeEnum simMode)
         {
+            SetSimulateMode(simMode);
         }
 
         public void SetState(ComponentStates state)
         {
+            ComponentState = state;
         }     
 
         public void Terminate()
         {
+            Shutdown().WaitForCompletion();
         }
 
         void BaseInterface.Initialize()
         {
+            Initialize().WaitForCompletion();
         }
 
         void BaseInterface.Shutdown()
         {
+            Shutdown().WaitForCompletion();
         }     
        
         /// <summary>
@@ -105,9 +111,9 @@ namespace TALTALOR.Common.BaseComponents
             }
             if (mModuleState == CustomModuleState.Faulted)
                 return CommandResults.Failed(3.ToString());
-            // Outside Service mode only Executing passes; Idle, CustomBoot and Aborting are all
-            // rejected with the same code as Fault.
-            if (mModuleState != CustomModuleState.Busy)
+            // Outside Service mode only Idle passes; NotInitialized, Busy and Aborting are all
+            // rejected with the same code as Faulted.
+            if (mModuleState != CustomModuleState.Idle)
                 return CommandResults.Failed(3.ToString());
             return CommandResults.Succeeded;
         }
