@@ -90,7 +90,8 @@ namespace Cimetrix.CimControlFramework.Notifications
         void PostResponse(Response response);
 
         /// <summary>
-        /// Posts a request to a registered service and returns the responses its handler posted.
+        /// Posts a request to a registered service and returns the responses its handler posted;
+        /// a request whose handler throws is answered Rejected.
         /// </summary>
         List<Response> PostRequest(string component, string service, IDictionary<string, CxValue> parameters);
 
@@ -126,7 +127,14 @@ namespace Cimetrix.CimControlFramework.Notifications
                 throw new ArgumentException("No service " + component + "." + service + " is registered.");
             }
             Request request = new Request(component, service, parameters);
-            handler(this, new RequestPostedEventArgs(request));
+            try
+            {
+                handler(this, new RequestPostedEventArgs(request));
+            }
+            catch (Exception e)
+            {
+                PostResponse(new Response(request, ResponseCode.Rejected, e.Message));
+            }
             return request.Responses;
         }
 

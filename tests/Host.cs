@@ -27,13 +27,19 @@ static class Host
             new[] { name }, new[] { Convert.ToString(value, CultureInfo.InvariantCulture) });
     }
 
+    public static string Config(string name)
+    {
+        return ServiceLocator<IConfigurationClientService, ConfigurationClientService>.Service.GetParameterValue(name, "");
+    }
+
     public static object Value(string owner, string name)
     {
         return ServiceLocator<IDataClientService, DataClientService>.Service.GetValue(owner, name);
     }
 
     /// <summary>
-    /// Posts a request; parameters alternate name and value, an object[] value becomes a list.
+    /// Posts a request and returns its response, if any; parameters alternate name and value, an
+    /// object[] value becomes a list.
     /// </summary>
     public static Response Post(string component, string service, params object[] parameters)
     {
@@ -42,7 +48,7 @@ static class Host
         {
             values[(string)parameters[i]] = ToCxValue(parameters[i + 1]);
         }
-        return ServiceLocator<INotificationClientService, NotificationClientService>.Service.PostRequest(component, service, values).Single();
+        return ServiceLocator<INotificationClientService, NotificationClientService>.Service.PostRequest(component, service, values).SingleOrDefault();
     }
 
     public static void WaitFor(Func<bool> condition)

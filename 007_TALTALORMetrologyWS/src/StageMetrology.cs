@@ -358,16 +358,13 @@ namespace TALTALOR.Metrology.WS
 
         private void Report(object sender, RequestPostedEventArgs e)
         {
-            // The document path cast is checked for null only; an empty string still reaches
-            // Remove.
-            if (null == (string)mMappingReportPath.Value) return;
+            // The document path cast is checked for null only: nothing opens before a run has
+            // written a report.
+            if (null == (string)mMappingDocumentName.Value) return;
             try
             {
-                string path = AppDomain.CurrentDomain.BaseDirectory + "Data/WSMetrologyData/";
-                // This strips the base data directory from the report path. The path must be at
-                // least that long, or Remove throws.
-                string fileName = ((string)mMappingReportPath.Value).Remove(0, path.Count());
-                Process.Start(fileName, (string)mMappingReportPath.Value);
+                // Opens the report document that the last run wrote.
+                Process.Start((string)mMappingDocumentName.Value);
             }
             catch (Exception ex)
             {
