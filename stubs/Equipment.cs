@@ -29,7 +29,7 @@ namespace TALTALOR.Common.Equipment
     }
 
     /// <summary>
-    /// A perfect stage: an axis is where it was sent.
+    /// A perfect stage: an axis is where it was sent, and its actual position follows each move.
     /// </summary>
     public class BaseWaferStage : Component
     {
@@ -69,6 +69,7 @@ namespace TALTALOR.Common.Equipment
                 foreach (MotionParam point in points)
                 {
                     mPosition[(int)point.Ax] = point.Pos;
+                    mAxisActualPosition[point.Ax].Value = point.Pos;
                 }
                 return CommandResults.Succeeded;
             }, "Move2Point");
@@ -84,6 +85,7 @@ namespace TALTALOR.Common.Equipment
             return EnqueueCommand(() =>
             {
                 mPosition[(int)axis] += distance;
+                mAxisActualPosition[axis].Value = mPosition[(int)axis];
                 return CommandResults.Succeeded;
             }, "AxisMoveRelative");
         }

@@ -109,7 +109,7 @@ public class StageMetrologyTests
         Assert.Equal(ResponseCode.Accepted, Host.Post("SmTilt", "Start", Mapping(true)).Code);
 
         Assert.Contains("WaferMapping_Compensate", (string)Host.Value("SmTilt", "MappingDocumentName"));
-        double[][] rows = Rows("SmTilt", "MappingDocumentName", 2).Skip(1).ToArray();
+        double[][] rows = Rows("SmTilt", "MappingDocumentName", 2);
         Assert.All(rows, r => Assert.Equal(0.01 * (r[1] - rows[0][1]), r[6] - rows[0][6], 9));
         Assert.Contains(rows, r => r[1] != rows[0][1]);
 
