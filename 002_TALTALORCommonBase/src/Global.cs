@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Security.Permissions;
 using Cimetrix.CimControlFramework.Data;
 using Cimetrix.CimControlFramework.Alarms;
+using Cimetrix.CimControlFramework.Configuration;
+using Cimetrix.Library;
 
 namespace TALTALOR.Common.Base
 {
@@ -127,8 +129,7 @@ namespace TALTALOR.Common.Base
                 {
                     info.Type = unit.Type;
                     info.LaserSweeperUse = unit.LaserSwepper;
-                    // PinHole is filled from the same LaserSwepper flag as LaserSweeperUse.
-                    info.PinHole = unit.LaserSwepper;
+                    info.PinHole = unit.PinHole;
                 }
             }
             else
@@ -365,17 +366,22 @@ namespace TALTALOR.Common.Base
         public string FullPath = "";
         public string Value = "";
 
+        /// <summary>
+        /// Writes the value to the configuration parameter FullPath and keeps it in Value.
+        /// </summary>
         public void SetValue(string value)
         {
-
+            ServiceLocator<IConfigurationClientService, ConfigurationClientService>.Service.SetParameterValues(new[] { FullPath }, new[] { value });
+            Value = value;
         }
 
         /// <summary>
-        /// Always clears Value and returns an empty string.
+        /// Reads the configuration parameter FullPath into Value and returns it; Value stays when
+        /// the parameter is not set.
         /// </summary>
         public string GetNewValue()
         {
-            string returnStr = "";
+            string returnStr = ServiceLocator<IConfigurationClientService, ConfigurationClientService>.Service.GetParameterValue(FullPath, Value);
             Value = returnStr;
             return returnStr;
         }

@@ -1,3 +1,6 @@
+using Cimetrix.CimControlFramework.Configuration;
+using Cimetrix.Library;
+
 namespace TALTALOR.Common.Base
 {
     public class StageInfo : ComponentInfo
@@ -93,9 +96,25 @@ namespace TALTALOR.Common.Base
             }
         }
 
+        /// <summary>
+        /// Keeps the axis name and reads each value from the machine constant under MovePath or
+        /// ControlPath; a constant that is not set keeps its current value.
+        /// </summary>
         public void GetParameterFromMC(string axisName)
         {
-
+            AxisName = axisName;
+            IConfigurationClientService configuration = ServiceLocator<IConfigurationClientService, ConfigurationClientService>.Service;
+            VEL = configuration.GetParameterValue(MovePath + ".VEL", VEL);
+            ACC = configuration.GetParameterValue(MovePath + ".ACC", ACC);
+            DEC = configuration.GetParameterValue(MovePath + ".DEC", DEC);
+            JERK = configuration.GetParameterValue(MovePath + ".JERK", JERK);
+            KDEC = configuration.GetParameterValue(MovePath + ".KDEC", KDEC);
+            SLPKPSF = configuration.GetParameterValue(ControlPath + ".SLPKPSF", SLPKPSF);
+            SLVKISF = configuration.GetParameterValue(ControlPath + ".SLVKISF", SLVKISF);
+            SLVKPSF = configuration.GetParameterValue(ControlPath + ".SLVKPSF", SLVKPSF);
+            SLPKPIF = configuration.GetParameterValue(ControlPath + ".SLPKPIF", SLPKPIF);
+            SLVKIIF = configuration.GetParameterValue(ControlPath + ".SLVKIIF", SLVKIIF);
+            SLVKPIF = configuration.GetParameterValue(ControlPath + ".SLVKPIF", SLVKPIF);
         }
     }
 }
