@@ -23,17 +23,11 @@ namespace Cimetrix.CimControlFramework.Data
         {
             Owner = owner;
             Name = name;
-            Type = type;
-            Description = description;
         }
 
         public string Owner { get; private set; }
 
         public string Name { get; private set; }
-
-        public DataType Type { get; private set; }
-
-        public string Description { get; private set; }
 
         public object Value { get; set; }
     }
@@ -60,14 +54,11 @@ namespace Cimetrix.CimControlFramework.Data
         {
             Owner = owner;
             Name = name;
-            Description = description;
         }
 
         public string Owner { get; private set; }
 
         public string Name { get; private set; }
-
-        public string Description { get; private set; }
     }
 
     public interface IDataClientService
