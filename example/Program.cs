@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using Cimetrix.CimControlFramework.Common.Commands;
 using Cimetrix.CimControlFramework.Configuration;
@@ -97,10 +98,7 @@ namespace TALTALOR.Example
             }
             if (words[0] == "set")
             {
-                foreach (KeyValuePair<string, string> text in texts)
-                {
-                    ServiceLocator<IConfigurationClientService, ConfigurationClientService>.Service.SetParameterValues(new[] { text.Key }, new[] { text.Value });
-                }
+                ServiceLocator<IConfigurationClientService, ConfigurationClientService>.Service.SetParameterValues(texts.Keys.ToArray(), texts.Values.ToArray());
                 return Task.CompletedTask;
             }
 

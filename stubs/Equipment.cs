@@ -29,12 +29,11 @@ namespace TALTALOR.Common.Equipment
     }
 
     /// <summary>
-    /// A perfect stage: an axis is where it was sent, and its actual position follows each move.
+    /// A perfect stage: an axis is where it was sent, so its actual position follows each move and
+    /// its commanded position is the actual one.
     /// </summary>
     public class BaseWaferStage : Component
     {
-        private readonly double[] mPosition = new double[4];
-
         public BaseWaferStage(string name)
             : base(name)
         {
@@ -68,7 +67,6 @@ namespace TALTALOR.Common.Equipment
             {
                 foreach (MotionParam point in points)
                 {
-                    mPosition[(int)point.Ax] = point.Pos;
                     mAxisActualPosition[point.Ax].Value = point.Pos;
                 }
                 return CommandResults.Succeeded;
@@ -84,8 +82,7 @@ namespace TALTALOR.Common.Equipment
         {
             return EnqueueCommand(() =>
             {
-                mPosition[(int)axis] += distance;
-                mAxisActualPosition[axis].Value = mPosition[(int)axis];
+                mAxisActualPosition[axis].Value = (double)mAxisActualPosition[axis].Value + distance;
                 return CommandResults.Succeeded;
             }, "AxisMoveRelative");
         }
@@ -94,18 +91,17 @@ namespace TALTALOR.Common.Equipment
         {
             return EnqueueCommand(() =>
             {
-                mAxisSetPosition[axis].Value = mPosition[(int)axis];
+                mAxisSetPosition[axis].Value = mAxisActualPosition[axis].Value;
                 return CommandResults.Succeeded;
             }, "AxisReferencePosition");
         }
 
+        /// <summary>
+        /// The actual position is already current; the command keeps its place in the queue.
+        /// </summary>
         public ICommandProxy AxisFeedBackPosition(Axis axis)
         {
-            return EnqueueCommand(() =>
-            {
-                mAxisActualPosition[axis].Value = mPosition[(int)axis];
-                return CommandResults.Succeeded;
-            }, "AxisFeedBackPosition");
+            return EnqueueCommand(() => CommandResults.Succeeded, "AxisFeedBackPosition");
         }
     }
 
