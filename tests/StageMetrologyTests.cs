@@ -20,13 +20,13 @@ public class StageMetrologyTests
     /// </summary>
     private static readonly string BaseDirectory = AppDomain.CurrentDomain.BaseDirectory;
 
-    private static StageMetrology NewStage(string name)
+    private static StageMetrology NewStage(string name, BaseWaferStage stage = null)
     {
         CimConnectServices.Instance.SetGemVariable("MDLN", "EFILM300FU");
         Host.Set("ECS.FocusSensor.FocusPlane", 0.5);
         Host.Set("SE.Intensity", 7);
         Directory.CreateDirectory(BaseDirectory + "Data/WSMetrologyData/");
-        var stage = new BaseWaferStage(name + "Stage");
+        stage = stage ?? new BaseWaferStage(name + "Stage");
         var metrology = new StageMetrology(name, stage, new Alignment(), new AutoFocus(name + "AF", stage),
             new FocusSensorProxy(name + "FS", stage), new BaseSE(name + "SE"));
         metrology.Initialize().WaitForCompletion();
@@ -42,10 +42,10 @@ public class StageMetrologyTests
     /// <summary>
     /// A wafer of diameter 20 with die size 5 and centre exclusion 1: 12 points.
     /// </summary>
-    private static object[] Mapping(bool selectImport)
+    private static object[] Mapping(bool selectImport, int cycles = 1)
     {
         return new object[] { "RepeatibilitySelect", false, "WaferMappingSelect", true, "SelectImportSelect", selectImport,
-            "SelectSecImportSelect", false, "Axis", 2, "Cycles", 1,
+            "SelectSecImportSelect", false, "Axis", 2, "Cycles", cycles,
             "MovePara", new object[] { new object[] { 2, 0.0, 1.0, 1.0, 20.0, 0.0, 1.0, 0.0, 0.0, 5.0 } } };
     }
 
@@ -56,6 +56,31 @@ public class StageMetrologyTests
     {
         return File.ReadAllLines((string)Host.Value(owner, documentVariable)).Skip(skip).TakeWhile(l => char.IsDigit(l[0]))
             .Select(l => l.Split(',').Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray()).ToArray();
+    }
+
+    /// <summary>
+    /// The lines of the events that the host writes while run runs.
+    /// </summary>
+    private static string[] Events(Action run)
+    {
+        TextWriter console = Console.Out;
+        var events = new StringWriter();
+        Console.SetOut(TextWriter.Synchronized(events));
+        try
+        {
+            run();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return events.ToString().Split(new[] { Environment.NewLine }, StringSplitOptions.None);
+    }
+
+    private static double[] Published(string[] events, string owner, string variable)
+    {
+        string prefix = owner + " OperateCompleted " + variable + "=";
+        return events.Where(l => l.StartsWith(prefix)).Select(l => double.Parse(l.Substring(prefix.Length), CultureInfo.InvariantCulture)).ToArray();
     }
 
     /// <summary>
@@ -74,7 +99,8 @@ public class StageMetrologyTests
     public void ZRepeatabilityOverTwoCyclesWritesItsReport()
     {
         NewStage("SmZ");
-        Assert.Equal(ResponseCode.Accepted, Host.Post("SmZ", "Start", Repeatability(2, 0.0, 2.0, 1.0)).Code);
+        string[] events = Events(() => Assert.Equal(ResponseCode.Accepted, Host.Post("SmZ", "Start", Repeatability(2, 0.0, 2.0, 1.0)).Code));
+        Assert.Equal(new[] { 17.0, 33, 50, 67, 83, 100 }, Published(events, "SmZ", "ZProgressValue").Select(v => Math.Round(v)));
 
         string[] lines = File.ReadAllLines((string)Host.Value("SmZ", "ZDocumentName"));
         Assert.Equal("No,SetPos,ActPos,FsPos,Intensity", lines[0]);
@@ -82,9 +108,13 @@ public class StageMetrologyTests
         Assert.Equal(new[] { 0.0, 1, 2, 0, 1, 2 }, points.Select(p => p[1]));
         Assert.Equal(new[] { -0.5, 0.5, 1.5, -0.5, 0.5, 1.5 }, points.Select(p => p[3]));
         Assert.All(points, p => Assert.Equal(7, p[4]));
-        Assert.Equal(new[] { "Average:,0", "Sigma:,0", "FsAverage:,0.5" }, lines.Skip(7).Take(3));
-        Assert.Equal(Math.Sqrt(1.5), double.Parse(lines[10].Split(',')[1], CultureInfo.InvariantCulture), 10);
+        Assert.Equal(new[] { "Average:,0", "Sigma:,0", "FsAverage:,0", "FsSigma:,0" }, lines.Skip(7));
         Assert.Equal(0.0, Host.Value("SmZ", "Z3Sigma"));
+
+        events = Events(() => Assert.Equal(ResponseCode.Accepted, Host.Post("SmZ", "Start", Repeatability(1, 2.0, 0.0, 1.0)).Code));
+        Assert.Equal(new[] { 33.0, 67, 100 }, Published(events, "SmZ", "ZProgressValue").Select(v => Math.Round(v)));
+        Assert.Equal(new[] { 2.0, 1, 0 }, Rows("SmZ", "ZDocumentName", 1).Select(p => p[1]));
+        Assert.Equal(new[] { "FsAverage:,0", "FsSigma:,0" }, File.ReadAllLines((string)Host.Value("SmZ", "ZDocumentName")).Skip(6));
     }
 
     [Fact]
@@ -144,6 +174,24 @@ public class StageMetrologyTests
         double[][] rows = Rows("SmPause", "MappingDocumentName", 2);
         Assert.Contains(rows, r => r[8] == 7);
         Assert.Contains(rows, r => r[8] == 0);
+    }
+
+    [Fact]
+    public void AbortEndsTheRemainingMappingCycles()
+    {
+        Host.Set("ECS.WS.SWAP_wafer.swap_r_pos", 50);
+        var stage = new BaseWaferStage("SmCyclesStage");
+        NewStage("SmCycles", stage);
+        string[] events = Events(() =>
+        {
+            var run = Task.Run(() => Host.Post("SmCycles", "Start", Mapping(false, 3)));
+            Host.WaitFor(() => Convert.ToDouble(Host.Value("SmCycles", "MappingProgressValue")) > 0);
+            Host.Post("SmCycles", "Abort");
+            Assert.Null(run.Result);
+        });
+        Assert.Single(events, l => l.StartsWith("SmCycles OperateCompleted MappingDocumentName="));
+        Assert.Contains(Rows("SmCycles", "MappingDocumentName", 2), r => r[8] == 7);
+        Assert.InRange((double)stage.mYActualPosition.Value, -10, 10);
     }
 
     [Fact]

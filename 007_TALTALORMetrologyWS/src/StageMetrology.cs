@@ -471,7 +471,7 @@ namespace TALTALOR.Metrology.WS
                     mMappingMappingIsNotDoing.Value = false;
                     ServiceLocator<IDataClientService, DataClientService>.Service.TriggerEvent(mOperateCompleted, new Variable[] { mMappingMappingIsNotDoing });
                     // Each cycle rebuilds and re-measures the list and writes its own report file.
-                    for (int c = 0; c < cycle; c++)
+                    for (int c = 0; c < cycle && !mIsAbort; c++)
                     {
                         CurrentCycle = c;
                         ExecuteMapping(report);
@@ -506,7 +506,7 @@ namespace TALTALOR.Metrology.WS
                         // overload, which returns the Z FS statistics, not Rz data.
                         if (Axis.mRzAxis == axis)
                         {
-                            GetCalcValues(axis, out Repeatibility_Sigma, out Repeatibility_Average, out Linear_Sigma, out Linear_Average);
+                            GetCalcValues(axis, out Repeatibility_Average, out Repeatibility_Sigma, out Linear_Average, out Linear_Sigma);
                             mAxisSigama[axis].Value = Repeatibility_Sigma;
                             mAxisAverage[axis].Value = Repeatibility_Average;
                             mLinear3Sigma.Value = Linear_Sigma;
@@ -515,7 +515,7 @@ namespace TALTALOR.Metrology.WS
                         }
                         else
                         {
-                            GetCalcValues(axis, out Repeatibility_Sigma, out Repeatibility_Average);
+                            GetCalcValues(axis, out Repeatibility_Average, out Repeatibility_Sigma);
                             mAxisSigama[axis].Value = Repeatibility_Sigma;
                             mAxisAverage[axis].Value = Repeatibility_Average;
                             ServiceLocator<IDataClientService, DataClientService>.Service.TriggerEvent(mOperateCompleted, new Variable[] { mAxisSigama[axis], mAxisAverage[axis] });
@@ -655,10 +655,10 @@ namespace TALTALOR.Metrology.WS
                 {
                     if (i > 0)
                     {
-                        // Each FS step difference should equal the commanded step. Only deviation
-                        // from it counts, and the first point has no predecessor. The sum still
-                        // divides by Count, not Count - 1.
-                        var diff_fs = datalist[i].RectangularFsPos - datalist[i - 1].RectangularFsPos - mStepSize[(int)axis];
+                        // Each FS step difference should equal the difference of the two set
+                        // positions. Only deviation from it counts, and the first point has no
+                        // predecessor, so the Count - 1 differences are averaged over Count - 1.
+                        var diff_fs = datalist[i].RectangularFsPos - datalist[i - 1].RectangularFsPos - (datalist[i].RectangularSetPos - datalist[i - 1].RectangularSetPos);
                         fs_av_sum += Math.Abs(diff_fs);
                         fs_sum += Math.Pow(diff_fs, 2);
                     }
@@ -669,8 +669,8 @@ namespace TALTALOR.Metrology.WS
                     av_sum += Math.Abs(diff);
                     sum += Math.Pow(diff, 2);
                 }
-                mFsAverage = fs_av_sum / Count;
-                mFsSigma = Math.Sqrt(fs_sum / Count);
+                mFsAverage = fs_av_sum / Math.Max(Count - 1, 1);
+                mFsSigma = Math.Sqrt(fs_sum / Math.Max(Count - 1, 1));
             }
             else
             {
@@ -1325,9 +1325,8 @@ namespace TALTALOR.Metrology.WS
             double start = startpos;
             double end = endpos;
             double step = mStepSize[(int)axis];
-            // ncount is the number of steps, not points, so progress can exceed 100%. For example,
-            // 0 to 10 with step 2 gives 5 steps but 6 points, ending at 120% for one cycle.
-            double ncount = (endpos - startpos) / step;
+            // ncount is the number of points the loop visits: 0 to 10 with step 2 gives 6 points.
+            double ncount = Math.Floor(Math.Abs(endpos - startpos) / step) + 1;
             if (startpos > endpos)
             {
                 step = step * -1.0f;
