@@ -36,6 +36,10 @@ public class CommonBaseTests
         Assert.Equal(new[] { 2.0, 1 }, MathLib.Gauss(new double[,] { { 2, 1, 5 }, { 1, -1, 1 } }));
         Assert.Null(MathLib.Gauss(new double[,] { { 1, 1, 2 }, { 1, 1, 3 } }));
         Assert.Empty(MathLib.Gauss(new double[,] { { 1, 1, 2 }, { 2, 2, 4 } }));
+        Assert.Equal(new[] { 5.0, 2 }, MathLib.MultiLine(new double[] { 0, 1, 2 }, new double[] { 5, 7, 9 }, 3, 1));
+
+        MathLib.WSCordPolarToWSCartesian(10, -30, ref x, ref y);
+        Assert.Equal(new[] { 8.660254, -5 }, new[] { Math.Round(x, 6), Math.Round(y, 6) });
     }
 
     [Fact]
@@ -76,6 +80,10 @@ public class CommonBaseTests
         Host.Set("ECS.Alignment.AddLightSpotToImage", true);
         ImageHandle.SaveImg(spot, "R", new byte[32 * 32], 32, 32, false);
         Assert.Equal(Color.Red.ToArgb(), edge(spot).ToArgb());
+
+        var above = new Bitmap(32, 32);
+        ImageHandle.SetLightSpotToImage(16, 10, 20, 40, ref above);
+        Assert.Equal(0, above.GetPixel(6, 10).ToArgb());
     }
 
     [Fact]
@@ -94,6 +102,11 @@ public class CommonBaseTests
             Assert.Equal(Color.Blue.ToArgb(), image.GetPixel(1, 0).ToArgb());
         }
         Assert.Throws<Exception>(() => new GetImage().GetBase64FromImage(png + ".missing"));
+
+        var white = new Bitmap(2, 1);
+        white.SetPixel(0, 0, Color.White);
+        white.SetPixel(1, 0, Color.White);
+        Assert.Equal(new byte[] { 255, 255 }, MathLib.GetByteStreamFromBitmap(2, 1, 1, MathLib.Bit32To8(white)));
     }
 
     [Fact]
@@ -156,8 +169,8 @@ public class CommonBaseTests
             error = e;
         }
         string[] lines = error.AllMessage().Split(new[] { Environment.NewLine }, StringSplitOptions.None);
-        Assert.Equal(new[] { "outer", "outer", "inner" }, new[] { lines[0], lines[1], lines[2] });
-        Assert.Contains("MessagesOfExceptionsAndResults", lines[3]);
+        Assert.Equal(new[] { "outer", "inner" }, new[] { lines[0], lines[1] });
+        Assert.Contains("MessagesOfExceptionsAndResults", lines[2]);
 
         var result = new SinglePointResultMessage();
         result.ResultForUI.Add(new SinglePointResultForUI { Name = "Thickness1", Value = "12.5" });

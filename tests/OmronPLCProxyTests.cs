@@ -64,7 +64,9 @@ public class OmronPLCProxyTests
     [Fact]
     public void ADriverThatCannotBeCreatedFailsConnectServer()
     {
-        Host.NewPLC("PlcNoDriver", "No.Such.Driver, Stubs");
+        var plc = new OmronPLCProxy("PlcNoDriver", new BaseLightTower("PlcNoDriverTower"), "No.Such.Driver, Stubs", "No.Such.Driver, Stubs");
+        Assert.Equal("15002", plc.Initialize().WaitForCompletion().ErrorCode);
+        Assert.Equal("Faulted", Host.Value("PlcNoDriver", "ModuleState"));
         Response response = Host.Post("PlcNoDriver", "ConnectServer");
         Assert.Equal(ResponseCode.Failed, response.Code);
         Assert.Equal("15002", response.Text);

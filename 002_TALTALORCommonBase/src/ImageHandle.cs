@@ -82,13 +82,11 @@ namespace TALTALOR.Common.Base
             {
                 return;
             }
-            // Only the left edge is tested for being below zero on all four checks, so a negative
-            // top edge is not rejected here.
             if (pixXRight > bitmap.Width || pixXLeft < 0)
             {
                 return;
             }
-            if (pixYTop > bitmap.Height || pixXLeft < 0)
+            if (pixYTop > bitmap.Height || pixYTop < 0)
             {
                 return;
             }

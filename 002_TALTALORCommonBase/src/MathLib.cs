@@ -692,8 +692,10 @@ namespace TALTALOR.Common.Base
         /// <param name="CartesianY">直角坐标系坐标Y</param>
         public static void WSCordPolarToWSCartesian(double PolarR, double PolarRz, ref double CartesianX, ref double CartesianY)
         {
-            // C# % keeps the sign of the input, so 370 becomes 10 and -30 stays -30.
+            // C# % keeps the sign of the input, so 370 becomes 10 and -30 stays -30, which is
+            // then taken as 330.
             PolarRz %= 360;
+            if (PolarRz < 0) PolarRz += 360;
             if (Math.Abs(PolarRz) <= 0.000001)
             {
                 CartesianX = PolarR; CartesianY = 0;
@@ -994,7 +996,7 @@ namespace TALTALOR.Common.Base
 
         #region 32位彩色图转成8位灰度图
         /// <summary>
-        /// C# 通过 指针 实现 32位彩色图转成8位灰度图,(加权灰度化法ey= 0.229r + 0.587g+0.144b) 
+        /// C# 通过 指针 实现 32位彩色图转成8位灰度图,(加权灰度化法ey= 0.299r + 0.587g+0.114b) 
         /// </summary>
         /// <param name="original"></param>
         /// <returns></returns>
@@ -1030,7 +1032,7 @@ namespace TALTALOR.Common.Base
                         b = rgbValues[k];
                         g = rgbValues[k + 1];
                         r = rgbValues[k + 2];
-                        Gray = (byte)(0.229 * r + 0.587 * g + 0.144 * b);
+                        Gray = (byte)(0.299 * r + 0.587 * g + 0.114 * b);
                         graybytes[m] = Gray;
                         k += 4;
                         m++;
@@ -1195,7 +1197,7 @@ namespace TALTALOR.Common.Base
 
         #region 
         /// <summary>
-        /// C# 通过 指针 实现 24位彩色图转成8位灰度图,(加权灰度化法ey= 0.229r + 0.587g+0.144b) 
+        /// C# 通过 指针 实现 24位彩色图转成8位灰度图,(加权灰度化法ey= 0.299r + 0.587g+0.114b) 
         /// </summary>
         /// <param name="original"></param>
         /// <returns></returns>
@@ -1230,7 +1232,7 @@ namespace TALTALOR.Common.Base
                         b = rgbValues[k];
                         g = rgbValues[k + 1];
                         r = rgbValues[k + 2];
-                        Gray = (byte)(0.229 * r + 0.587 * g + 0.144 * b);
+                        Gray = (byte)(0.299 * r + 0.587 * g + 0.114 * b);
                         graybytes[m] = Gray;
                         k += 3;
                         m++;
@@ -1519,12 +1521,8 @@ namespace TALTALOR.Common.Base
             double ret = 0.0f;
             for (int i = 0; i < length; i++)
             {
-                //x=0,n=0时x^0取1
-                if ((arr1[i] != 0 || n1 != 0) && (arr2[i] != 0 || n2 != 0))
-                {
-                    ret += Math.Pow(arr1[i], n1) * Math.Pow(arr2[i], n2);
-                }
-                else { ret += 1; }
+                //x=0,n=0时x^0取1 (Math.Pow(0, 0) is 1 for each factor)
+                ret += Math.Pow(arr1[i], n1) * Math.Pow(arr2[i], n2);
             }
             return ret;
         }

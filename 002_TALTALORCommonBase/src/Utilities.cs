@@ -12,9 +12,6 @@ namespace TALTALOR.Common.Base
         public static string AllMessage(this Exception e)
         {
             var message = new StringBuilder();
-            // The outer message shows up twice, because GetMessage starts by appending the same
-            // exception.
-            message.AppendLine(e.Message);
             GetMessage(message, e);
             message.AppendLine(e.StackTrace);
             return message.ToString();

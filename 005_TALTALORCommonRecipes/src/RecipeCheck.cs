@@ -56,12 +56,12 @@ namespace TALTALOR.Common.Recipes
                             String SERecipeDirectory = Global.RootDirectory + "\\SE\\Profile\\user";
                             DirectoryInfo direction = new DirectoryInfo(SERecipeDirectory);
                             DirectoryInfo[] directories = direction.GetDirectories();
-                            // A point with an empty profile name stops the loop and fails the
-                            // check. Otherwise the flag is set to true when any profile file is
-                            // matched and is never reset, so later points without a match do not
-                            // clear it.
+                            // Every point needs its own profile file: the first point with an
+                            // empty profile name or without a matching file stops the loop and
+                            // fails the check.
                             foreach (var x in temp.MeasurePoints)
                             {
+                                IsAssociateSERecipe = false;
                                 if (x.ProfileName == ("")) { IsAssociateSERecipe = false; break; }
                                 else
                                 {
@@ -75,7 +75,7 @@ namespace TALTALOR.Common.Recipes
                                     }
                                 }
 
-
+                                if (!IsAssociateSERecipe) break;
                             }
                             if (!IsAssociateSERecipe) { MessageBox.Show(" Has Point do not have assosiated SERecipe!"); return false; }
 

@@ -501,9 +501,10 @@ namespace TALTALOR.PeripheralProxy
                 try
                 {
                     // PerformConnectServer catches its own exceptions and returns a result, so its
-                    // failures do not reach the catch blocks below. Here it runs while the state
-                    // is Initializing, which forces a reconnect.
-                    this.PerformConnectServer();
+                    // failure (the module Faulted) is returned here. It runs while the state is
+                    // Initializing, which forces a reconnect.
+                    ICommandResult vConnectResult = this.PerformConnectServer();
+                    if (vConnectResult.Failed) return vConnectResult;
                     base.PerformInitialize();
                 }
                 catch (DeviceException vex)
