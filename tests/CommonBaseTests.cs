@@ -36,10 +36,17 @@ public class CommonBaseTests
         Assert.Equal(new[] { 2.0, 1 }, MathLib.Gauss(new double[,] { { 2, 1, 5 }, { 1, -1, 1 } }));
         Assert.Null(MathLib.Gauss(new double[,] { { 1, 1, 2 }, { 1, 1, 3 } }));
         Assert.Empty(MathLib.Gauss(new double[,] { { 1, 1, 2 }, { 2, 2, 4 } }));
+        Assert.Equal(new[] { 1.0, 2 }, MathLib.Gauss(new double[,] { { 1, 0, 1 }, { 0, 1, 2 }, { 1, 1, 3 }, { 1, -1, -1 }, { 2, 1, 4 } }));
         Assert.Equal(new[] { 5.0, 2 }, MathLib.MultiLine(new double[] { 0, 1, 2 }, new double[] { 5, 7, 9 }, 3, 1));
 
         MathLib.WSCordPolarToWSCartesian(10, -30, ref x, ref y);
         Assert.Equal(new[] { 8.660254, -5 }, new[] { Math.Round(x, 6), Math.Round(y, 6) });
+
+        Host.Set("ECS.FocusSensor.FocusPlane", 0.5);
+        Host.Set("ECS.FocusSensor.IncidentDirection", "+X");
+        Host.Set("ECS.FocusSensor.IncidentAngle", 60);
+        MathLib.SESpotPositionCompByFSZ(0.501, ref x, ref y);
+        Assert.Equal(new[] { 1.732051, 0 }, new[] { Math.Round(x, 6), Math.Round(y, 6) });
     }
 
     [Fact]
@@ -107,6 +114,11 @@ public class CommonBaseTests
         white.SetPixel(0, 0, Color.White);
         white.SetPixel(1, 0, Color.White);
         Assert.Equal(new byte[] { 255, 255 }, MathLib.GetByteStreamFromBitmap(2, 1, 1, MathLib.Bit32To8(white)));
+
+        Bitmap argb = null;
+        IntPtr pixels = IntPtr.Zero;
+        MathLib.ByteToBitMap32(new byte[] { 0, 0, 0, 255, 0, 0, 0, 255, 0, 0, 0, 255, 255, 0, 0, 255 }, 2, 2, ref argb, ref pixels);
+        Assert.Equal(Color.Blue.ToArgb(), argb.GetPixel(1, 1).ToArgb());
     }
 
     [Fact]
@@ -139,6 +151,7 @@ public class CommonBaseTests
 
         Assert.Equal("C:\\a", DirectoryHelper.RemoveLastChar("C:\\a\\b\\c", "b"));
         Assert.Equal("C:\\a", DirectoryHelper.RemoveLastChar("C:\\a", "b"));
+        Assert.Equal("..\\bc\\f.txt", DirectoryHelper.GetRelativePath("C:\\a\\b", "C:\\a\\bc\\f.txt"));
     }
 
     [Fact]
@@ -147,6 +160,8 @@ public class CommonBaseTests
         var point = new MeasurePoint { ProfileName = "oxide", CordX = 2.5 };
         MeasurePoint copy = XMLHelper.Deserialization<MeasurePoint>(XMLHelper.Serialization(point));
         Assert.Equal("oxide", copy.ProfileName);
+        byte[] xml = XMLHelper.Serialization("oxide");
+        Assert.Equal((byte)'>', xml[xml.Length - 1]);
         Assert.Equal(2.5, ((MeasurePoint)XMLHelper.Deserialization(typeof(MeasurePoint), XMLHelper.Serialization(typeof(MeasurePoint), point))).CordX);
         Assert.Null(XMLHelper.Deserialization<MeasurePoint>(new byte[] { 1, 2 }));
         Assert.Empty(XMLHelper.Serialization(new Dictionary<string, string>()));

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using Cimetrix.CimControlFramework.Notifications;
 using Cimetrix.Library;
@@ -26,6 +28,10 @@ public class RecipeAndMessageTests
         Assert.Equal(RecipeType.Blanket, film.RecipeType);
         Assert.Equal("oxide", film.MeasurePoints[0].ProfileName);
         Assert.Equal(MeasureType.OCD, film.MeasurePoints[0].MeasureType);
+        string changed = null;
+        film.PropertyChanged += (sender, e) => changed = e.PropertyName;
+        film.EdgeExclusion = 3;
+        Assert.Equal("EdgeExclusion", changed);
 
         StressRecipe stress = BaseBranch.ReadConfigFile<StressRecipe>(Write(
             "<Recipe Creator=\"eng\"><StressGaugePoint><StressPoint Id=\"3\" GaugePointX=\"2.5\" /></StressGaugePoint></Recipe>"));
@@ -47,6 +53,20 @@ public class RecipeAndMessageTests
         Assert.True(received.TryTake(out line, 5000));
         Assert.Equal("LoadWaferMessage {\"PPID\":\"P1\",\"ProcessType\":0}", line);
         Host.WaitFor(() => MessageRespository.Instance.Size == 0);
+
+        // A post that throws is tried again at the next wake-up, not at once.
+        var posted = new List<DateTime>();
+        ServiceLocator<INotificationClientService, NotificationClientService>.Service.Listen("Process", (method, data) =>
+        {
+            if (data.Contains("P2"))
+            {
+                posted.Add(DateTime.Now);
+                if (posted.Count == 1) throw new InvalidOperationException("channel down");
+            }
+        });
+        MessageRespository.Instance.Add(new LoadWaferMessage { PPID = "P2" });
+        Host.WaitFor(() => posted.Count == 2);
+        Assert.InRange((posted[1] - posted[0]).TotalMilliseconds, 300, 5000);
     }
 
     [Fact]

@@ -124,14 +124,16 @@ namespace TALTALOR.Common.Base
             int iStart = -1;
 
             // Compares one folder level at a time, ignoring case, at the same offsets in both
-            // paths; stops at the first level that differs.
+            // paths; stops at the first level that differs, including one whose name in the full
+            // path goes on past the base's (base "C:\a\b", full "C:\a\bc").
             for (int i = 1; i < iCnt; i++)
             {
                 int iStartPos = iSlashPos[i - 1] + 1;
                 int iLen = iSlashPos[i] - iStartPos;
 
                 if (String.Compare(strBasePath, iStartPos,
-                                     strFullPath, iStartPos, iLen, true) != 0)
+                                     strFullPath, iStartPos, iLen, true) != 0
+                    || (iSlashPos[i] < strFullPath.Length && strFullPath[iSlashPos[i]] != '\\'))
                 {
                     break;
                 }

@@ -82,10 +82,13 @@ namespace TALTALOR.Common.Base
             try
             {
                 // Re-encodes the file as BMP before Base64, so the output is a BMP whatever the
-                // source format; any failure becomes a generic exception.
-                Bitmap bmp = new Bitmap(imagefile);
+                // source format; any failure becomes a generic exception. The bitmap is disposed,
+                // releasing the file, once it is saved.
                 MemoryStream ms = new MemoryStream();
-                bmp.Save(ms, ImageFormat.Bmp);
+                using (Bitmap bmp = new Bitmap(imagefile))
+                {
+                    bmp.Save(ms, ImageFormat.Bmp);
+                }
                 Byte[] arr = new byte[ms.Length];
                 ms.Position = 0;
                 ms.Read(arr, 0, (int)ms.Length);

@@ -38,7 +38,7 @@ namespace TALTALOR.Common.Base
         public static void DrawEllipseToImage(ref Bitmap bmp, double x1, double x2, double y1, double y2)
         {
             // Red 3-pixel outline spanning the box from (x1,y1) to (x2,y2).
-            Pen p = new Pen(System.Drawing.Color.Red, 3);
+            using (Pen p = new Pen(System.Drawing.Color.Red, 3))
             using (Graphics g = Graphics.FromImage(bmp))
             {
                 g.DrawEllipse(p, (float)x1, (float)y1, (float)(x2 - x1), (float)(y2 - y1));
@@ -55,7 +55,7 @@ namespace TALTALOR.Common.Base
         /// <param name="y2"></param>
         public static void DrawLineToImage(ref Bitmap bmp, double x1, double x2, double y1, double y2)
         {
-            Pen p = new Pen(System.Drawing.Color.Black, 2);
+            using (Pen p = new Pen(System.Drawing.Color.Black, 2))
             using (Graphics g = Graphics.FromImage(bmp))
             {
                 g.DrawLine(p, (float)x1, (float)y1, (float)x2, (float)y2);
@@ -182,6 +182,9 @@ namespace TALTALOR.Common.Base
             catch (Exception ex)
             {
                 Log.WriteIfEnabled(LogCategory.Image, Name, "Save Img Failed, Ignore! " + ex.Message);
+                // A failed save still releases the bitmap and its pixel buffer.
+                if (bmp != null) bmp.Dispose();
+                Marshal.FreeHGlobal(addr);
             }
             
             return true;

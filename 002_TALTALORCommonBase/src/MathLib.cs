@@ -29,11 +29,18 @@ namespace TALTALOR.Common.Base
         /// <returns></returns>
         public static byte[] Object2Bytes(object obj)
         {
-            // The buffer is exactly the marshalled size of the struct. Passing true to
-            // StructureToPtr frees any old contents at the target first.
+            // The buffer is exactly the marshalled size of the struct, pinned while it is written.
+            // Passing true to StructureToPtr frees any old contents at the target first.
             byte[] buff = new byte[System.Runtime.InteropServices.Marshal.SizeOf(obj)];
-            IntPtr ptr = System.Runtime.InteropServices.Marshal.UnsafeAddrOfPinnedArrayElement(buff, 0);
-            System.Runtime.InteropServices.Marshal.StructureToPtr(obj, ptr, true);
+            System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.Alloc(buff, System.Runtime.InteropServices.GCHandleType.Pinned);
+            try
+            {
+                System.Runtime.InteropServices.Marshal.StructureToPtr(obj, handle.AddrOfPinnedObject(), true);
+            }
+            finally
+            {
+                handle.Free();
+            }
             return buff;
         }
 
@@ -45,9 +52,16 @@ namespace TALTALOR.Common.Base
         /// <returns></returns>
         public static object Bytes2Object(byte[] buff, Type typ)
         {
-            // The buffer must hold at least Marshal.SizeOf(typ) bytes.
-            IntPtr ptr = System.Runtime.InteropServices.Marshal.UnsafeAddrOfPinnedArrayElement(buff, 0);
-            return System.Runtime.InteropServices.Marshal.PtrToStructure(ptr, typ);
+            // The buffer must hold at least Marshal.SizeOf(typ) bytes; it is pinned while it is read.
+            System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.Alloc(buff, System.Runtime.InteropServices.GCHandleType.Pinned);
+            try
+            {
+                return System.Runtime.InteropServices.Marshal.PtrToStructure(handle.AddrOfPinnedObject(), typ);
+            }
+            finally
+            {
+                handle.Free();
+            }
         }
 
         private static double mCCDRotation
@@ -176,7 +190,7 @@ namespace TALTALOR.Common.Base
             // Measured focus z as 'reference' or Z0 z-axis 
             var focusPlane = Cimetrix.Library.ServiceLocator<Cimetrix.CimControlFramework.Configuration.IConfigurationClientService, Cimetrix.CimControlFramework.Configuration.ConfigurationClientService>.Service.GetParameterValue<double>("ECS.FocusSensor.FocusPlane", 0.0);
             var incidentDiretion = Cimetrix.Library.ServiceLocator<Cimetrix.CimControlFramework.Configuration.IConfigurationClientService, Cimetrix.CimControlFramework.Configuration.ConfigurationClientService>.Service.GetParameterValue<string>("ECS.FocusSensor.IncidentDirection", "+X");
-            var incidentAngle = Cimetrix.Library.ServiceLocator<Cimetrix.CimControlFramework.Configuration.IConfigurationClientService, Cimetrix.CimControlFramework.Configuration.ConfigurationClientService>.Service.GetParameterValue<double>("ECS.FocusSensor.IncidentDirection", 45);
+            var incidentAngle = Cimetrix.Library.ServiceLocator<Cimetrix.CimControlFramework.Configuration.IConfigurationClientService, Cimetrix.CimControlFramework.Configuration.ConfigurationClientService>.Service.GetParameterValue<double>("ECS.FocusSensor.IncidentAngle", 45);
 
             // Both outputs are cleared first, so a direction string other than the four handled
             // ones gives no compensation.
@@ -918,16 +932,18 @@ namespace TALTALOR.Common.Base
         {
             try
             {
-                pData = System.Runtime.InteropServices.Marshal.AllocHGlobal(imgWidth * imgHeight);
+                // Four bytes per pixel (B, G, R, A), so a row is imgWidth * 4 bytes.
+                pData = System.Runtime.InteropServices.Marshal.AllocHGlobal(imgWidth * imgHeight * 4);
 
-                System.Runtime.InteropServices.Marshal.Copy(rgbValues, 0, pData, imgWidth * imgHeight);
+                System.Runtime.InteropServices.Marshal.Copy(rgbValues, 0, pData, imgWidth * imgHeight * 4);
 
-                bmp = new Bitmap(imgWidth, imgHeight, imgWidth,
+                bmp = new Bitmap(imgWidth, imgHeight, imgWidth * 4,
                         System.Drawing.Imaging.PixelFormat.Format32bppArgb,
                             pData);
 
+                // A 32-bit bitmap has no palette entries, so this loop runs only where one exists.
                 System.Drawing.Imaging.ColorPalette cp = bmp.Palette;
-                for (int i = 0; i < 256; i++)
+                for (int i = 0; i < cp.Entries.Length; i++)
                 {
                     cp.Entries[i] = System.Drawing.Color.FromArgb(i, i, i);
                 }
@@ -1063,7 +1079,7 @@ namespace TALTALOR.Common.Base
         public static byte[] GetByteStreamFromBitmap(int width, int height, int channel, Bitmap img)
         {
             byte[] result = new byte[width * height * channel];
-            BitmapData bmpData1 = img.LockBits(new Rectangle(0, 0, width, height), System.Drawing.Imaging.ImageLockMode.WriteOnly, img.PixelFormat);
+            BitmapData bmpData1 = img.LockBits(new Rectangle(0, 0, width, height), System.Drawing.Imaging.ImageLockMode.ReadOnly, img.PixelFormat);
             int bytes = bmpData1.Stride;
             // Row padding is stripped, so the result is packed as width*channel bytes per row.
             int temp = bytes - width * channel;
@@ -1097,9 +1113,12 @@ namespace TALTALOR.Common.Base
             System.Drawing.Imaging.BitmapData bmpData = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height),
             System.Drawing.Imaging.ImageLockMode.ReadWrite, bmp.PixelFormat);
 
-            // The array is copied contiguously into Scan0, ignoring stride, so rows line up only
-            // when width is a multiple of 4.
-            System.Runtime.InteropServices.Marshal.Copy(rgbValues, 0, bmpData.Scan0, rgbValues.Length);
+            // Each packed row of the array goes to its own row of the bitmap, whose stride is
+            // padded to a multiple of 4.
+            for (int y = 0; y < height; y++)
+            {
+                System.Runtime.InteropServices.Marshal.Copy(rgbValues, y * width, bmpData.Scan0 + y * bmpData.Stride, width);
+            }
 
             bmp.UnlockBits(bmpData);
 
@@ -1121,7 +1140,7 @@ namespace TALTALOR.Common.Base
             }
 
             rgbValues = GetByteStreamFromBitmap(width, height, 1, bmp);
-            
+            bmp.Dispose();
         }
         public static void InputOutputByteRotate(ref byte[] rgbValues, int width, int height, IntPtr intPtr)
         {
@@ -1425,8 +1444,8 @@ namespace TALTALOR.Common.Base
             // With fewer rows than unknowns an empty array is returned.
             if (rows < cols - 1) return new double[0];
 
-            //高斯消元法，消成三角形
-            for (int i = 0; i < rows - 1; i++)
+            //高斯消元法，消成三角形 (one pivot per unknown, also when there are more rows)
+            for (int i = 0; i < rows - 1 && i < cols - 1; i++)
             {
                 GaussPivoting(matrix, i, rows, cols);// 行交换，选择主元
 
@@ -1472,7 +1491,8 @@ namespace TALTALOR.Common.Base
             if (num_of_not0row < cols - 1) return new double[0];// 无穷解
 
             double[] result = new double[cols - 1];
-            for (int r = rows - 1; r >= 0; r--)
+            // Back substitution starts at the last unknown; rows past it are all zero here.
+            for (int r = cols - 2; r >= 0; r--)
             {
                 double temp = matrix[r, cols - 1];
                 for (int c = r + 1; c < cols - 1; c++)

@@ -19,9 +19,8 @@ namespace TALTALOR.Common.Base
                 var serializer = new XmlSerializer(typeof(T));
                 MemoryStream ms = new MemoryStream();
                 serializer.Serialize(ms, instance);
-                // GetBuffer hands back the whole internal buffer, which can be longer than the
-                // bytes written and padded with trailing zeros.
-                return ms.GetBuffer();
+                // Only the bytes written, without the unused capacity of the internal buffer.
+                return ms.ToArray();
             }
             catch (Exception)
             {                
@@ -59,8 +58,8 @@ namespace TALTALOR.Common.Base
                 var serializer = new XmlSerializer(type);
                 MemoryStream ms = new MemoryStream();
                 serializer.Serialize(ms, instance);
-                // Same buffer behaviour as the generic overload.
-                return ms.GetBuffer();
+                // Same bytes as the generic overload.
+                return ms.ToArray();
             }
             catch (Exception)
             {

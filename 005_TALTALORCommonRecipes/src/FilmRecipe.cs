@@ -144,9 +144,8 @@ namespace TALTALOR.Common.Recipes
         }
 
         /// <summary>
-        /// The XML attribute and property are EdgeExclusion, but the field is _EdgeExclustion and
-        /// the event is raised with the name "EdgeExclustion". Bindings to EdgeExclusion react to
-        /// exactly that raised name.
+        /// The XML attribute, the property and the raised name are EdgeExclusion; the field is
+        /// _EdgeExclustion.
         /// </summary>
         private Double _EdgeExclustion = 0;
         [XmlAttribute("EdgeExclusion")]
@@ -158,7 +157,7 @@ namespace TALTALOR.Common.Recipes
                 if (value != _EdgeExclustion)
                 {
                     _EdgeExclustion = value;
-                    this.NotifyPropertyChanged("EdgeExclustion");
+                    this.NotifyPropertyChanged("EdgeExclusion");
                 }
             }
         }

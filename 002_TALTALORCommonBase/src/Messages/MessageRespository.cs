@@ -39,9 +39,9 @@ namespace TALTALOR.Common.Base.Messages
         private MessageRespository()
         {
             _publisher = new Publisher(PROCESS_NAME);
-            // A foreground thread that loops forever, so it keeps the process alive until the
-            // process is terminated.
+            // A background thread that loops forever; it ends with the process.
             _t = new Thread(new ThreadStart(Run));
+            _t.IsBackground = true;
             _t.Start();
         }
 
@@ -71,14 +71,15 @@ namespace TALTALOR.Common.Base.Messages
                     // class changes what subscribers receive.
                     string methodName = message.GetType().Name;
                     _publisher.PostNotification(methodName, jsonData);
-                    // Removes only after a successful post. If posting throws, the head stays
-                    // queued and is retried straight away in this loop.
+                    // Removes only after a successful post. If posting throws, the error is logged
+                    // and the head stays queued for the next wake-up.
                     Remove(message);
                     
                 }
-                catch (Exception )
+                catch (Exception e)
                 {
-                   
+                    Log.WriteExceptionCatch(PROCESS_NAME, e);
+                    break;
                 }
             }
         }
