@@ -55,6 +55,10 @@ public class FTPHelperTests : IDisposable
         Assert.Equal("a,b", File.ReadAllText(Path.Combine(mRoot, "reports", "2026", stored)));
         Assert.True(ftp.FtpDirIsExists("ftp://127.0.0.1//.//reports/", "2026"));
         Assert.False(ftp.FtpDirIsExists("ftp://127.0.0.1//.//reports/", "2027"));
+        ftp.FtpUpload(local, "logs");
+        ftp.FtpUpload(local, "logs/2026");
+        Assert.Equal("a,b", File.ReadAllText(Path.Combine(mRoot, "logs", stored)));
+        Assert.Equal("a,b", File.ReadAllText(Path.Combine(mRoot, "logs", "2026", stored)));
 
         File.WriteAllText(Path.Combine(mRoot, "plan.txt"), "p");
         string download = Directory.CreateDirectory(Path.Combine(mRoot, "..", Guid.NewGuid().ToString())).FullName;

@@ -189,11 +189,10 @@ namespace TALTALOR.Common.BaseComponents
             // Blocks the notification handler until the queued command has run on the component's
             // command queue.
             ICommandResult result= SetOperatingMode(modeValue).WaitForCompletion();
-            // Both branches post an Acknowledge response, so a failed mode change is not
-            // distinguishable by the caller.
+            // A failed mode change is answered Failed with its error code, a done one Acknowledge.
             if (result.Failed)
             {
-                response = new Response(e.Request, ResponseCode.Acknowledge, string.Empty);
+                response = new Response(e.Request, ResponseCode.Failed, result.ErrorCode);
                 ServiceLocator<INotificationClientService, NotificationClientService>.Service.PostResponse(response);
             }
             else

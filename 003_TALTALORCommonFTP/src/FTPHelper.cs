@@ -34,16 +34,17 @@ namespace TALTALOR.Common.FTP
             // the upload throw after five tries, even if FTP is reachable.
             Ping();
 
-            //上传文件夹及文件
-            FtpDirectoryAndFile(ftpURI + ftpPath);
+            //上传文件夹及文件 (ftpPath is a folder, with or without a trailing slash: each of its
+            // levels is created)
+            FtpDirectoryAndFile(ftpURI + ftpPath + "/");
             FileInfo fileInfo = new FileInfo(localFile);
-            FileStream fileStream = fileInfo.OpenRead();
-            long stepContentLength = fileStream.Length;
             
             // The remote name drops the last five characters of the local name, e.g.
             // "report.csv.part" is stored as "report.csv"; names shorter than five characters
-            // throw.
+            // throw before the local file is opened.
             FtpWebRequest ftpWebRequest = (FtpWebRequest)WebRequest.Create(ftpURI + ftpPath + "/" + fileInfo.Name.Substring(0, fileInfo.Name.Length - 5));
+            FileStream fileStream = fileInfo.OpenRead();
+            long stepContentLength = fileStream.Length;
 
             ftpWebRequest.Credentials = new NetworkCredential(ftpUserID, ftpPassword);  //认证
             ftpWebRequest.Method = WebRequestMethods.Ftp.UploadFile;

@@ -534,7 +534,7 @@ namespace TALTALOR.PeripheralProxy
             Log.WriteIfEnabled(LogCategory.OUTPUT, Name, "PerformShutdown --->>>");
 
             ICommandResult vResult = null;
-            // UnInitializing marks a completed shutdown, so a repeated shutdown returns success
+            // NotInitialized marks a completed shutdown, so a repeated shutdown returns success
             // without disconnecting again.
             if (mModuleState.Equals(CustomModuleState.NotInitialized))
             {
@@ -543,11 +543,12 @@ namespace TALTALOR.PeripheralProxy
 
             try
             {
-                this.PerformDisConnectServer();
+                // A failed disconnect or base shutdown leaves the module as it is, so a later
+                // shutdown tries again.
+                vResult = this.PerformDisConnectServer();
+                if (vResult.Failed) return vResult;
                 vResult = base.PerformShutdown();
-                // The state is set before the base result is checked, so even a failed base
-                // shutdown marks the module as shut down and blocks a retry.
-                mModuleState = CustomModuleState.NotInitialized;
+                if (vResult.Succeeded) mModuleState = CustomModuleState.NotInitialized;
                 if (vResult.Failed)
                 {
                     Log.WriteIfEnabled(LogCategory.Error, Name, "PerformShutdown Failed, " +
@@ -667,10 +668,8 @@ namespace TALTALOR.PeripheralProxy
             string datatype = "Int";
             string vResultValue = PLCDriver.ReadSensor(dbAdress, datatype);
             Log.WriteIfEnabled(LogCategory.DEBUG, Name, $"dbAdress = {dbAdress}, vResultValue = {vResultValue}");
-            // When the text does not parse, double.TryParse sets the output to 0, so an
-            // unparseable reading returns 0, not -1.
-            double dResult = -1;
-            double.TryParse(vResultValue, out dResult);
+            // Text that does not parse throws, so that cycle publishes nothing.
+            double dResult = double.Parse(vResultValue);
             return dResult;
         }
         #endregion
