@@ -42,11 +42,11 @@ public class StageMetrologyTests
     /// <summary>
     /// A wafer of diameter 20 with die size 5 and centre exclusion 1: 12 points.
     /// </summary>
-    private static object[] Mapping(bool selectImport, int cycles = 1)
+    private static object[] Mapping(bool selectImport, int cycles = 1, double dieSize = 5.0)
     {
         return new object[] { "RepeatibilitySelect", false, "WaferMappingSelect", true, "SelectImportSelect", selectImport,
             "SelectSecImportSelect", false, "Axis", 2, "Cycles", cycles,
-            "MovePara", new object[] { new object[] { 2, 0.0, 1.0, 1.0, 20.0, 0.0, 1.0, 0.0, 0.0, 5.0 } } };
+            "MovePara", new object[] { new object[] { 2, 0.0, 1.0, 1.0, 20.0, 0.0, 1.0, 0.0, 0.0, dieSize } } };
     }
 
     /// <summary>
@@ -170,7 +170,7 @@ public class StageMetrologyTests
         run = Task.Run(() => Host.Post("SmPause", "Start", Mapping(false)));
         Host.WaitFor(() => progress() > 0);
         Host.Post("SmPause", "Abort");
-        Assert.Null(run.Result);
+        Assert.Equal("Aborted", run.Result.Text);
         double[][] rows = Rows("SmPause", "MappingDocumentName", 2);
         Assert.Contains(rows, r => r[8] == 7);
         Assert.Contains(rows, r => r[8] == 0);
@@ -182,13 +182,15 @@ public class StageMetrologyTests
         Host.Set("ECS.WS.SWAP_wafer.swap_r_pos", 50);
         var stage = new BaseWaferStage("SmCyclesStage");
         NewStage("SmCycles", stage);
+        stage.mIsMetrologyReciprocateRunning.Value = true;
         string[] events = Events(() =>
         {
             var run = Task.Run(() => Host.Post("SmCycles", "Start", Mapping(false, 3)));
             Host.WaitFor(() => Convert.ToDouble(Host.Value("SmCycles", "MappingProgressValue")) > 0);
             Host.Post("SmCycles", "Abort");
-            Assert.Null(run.Result);
+            Assert.Equal(ResponseCode.Rejected, run.Result.Code);
         });
+        Assert.Equal(false, stage.mIsMetrologyReciprocateRunning.Value);
         Assert.Single(events, l => l.StartsWith("SmCycles OperateCompleted MappingDocumentName="));
         Assert.Contains(Rows("SmCycles", "MappingDocumentName", 2), r => r[8] == 7);
         Assert.InRange((double)stage.mYActualPosition.Value, -10, 10);
@@ -201,6 +203,7 @@ public class StageMetrologyTests
         Assert.Equal(ResponseCode.Rejected, Host.Post("SmReject", "Start", Repeatability(1, 0.0, 2.0, 0.0)).Code);
         Assert.Equal(ResponseCode.Rejected, Host.Post("SmReject", "Start", Repeatability(1, 0.0, 0.5, 1.0)).Code);
         Assert.Equal(ResponseCode.Rejected, Host.Post("SmReject", "Start", Repeatability(0, 0.0, 2.0, 1.0)).Code);
+        Assert.Equal(ResponseCode.Rejected, Host.Post("SmReject", "Start", Mapping(false, 1, 0.0)).Code);
         Assert.Throws<Exception>(() => metrology.SetConfigure(20, 0, 0, 0, 0, 0));
         Assert.Throws<Exception>(() => metrology.SetConfigure(20, 0.05, 0, 0, 0, 0));
         Assert.Throws<Exception>(() => metrology.SetConfigure(20, 10, 0, 0, 0, 0));

@@ -427,37 +427,34 @@ namespace TALTALOR.Metrology.WS
             Cycles = cycle;
             var report = true;
             var par = (IEnumerable<CxValue>)request.Parameters["MovePara"].GetValue();
-            foreach (var i in par)
-            {
-                var para = (IEnumerable<CxValue>)i.GetValue();
-                var parai = new List<CxValue>();
-                foreach (var j in para) parai.Add(j);
-                Axis axis = (Axis)(int)parai[0].GetValue();
-                double startpos = (double)parai[1].GetValue();
-                double endpos = (double)parai[2].GetValue();
-                double stepsize = (double)parai[3].GetValue();
-                // Mapping parameters sit at indices 4 to 9 of each MovePara entry. A bad value is
-                // swallowed, and the previous wafer configuration stays.
-                if (mWaferMappingSelect)
-                {
-                    double waferdiameter = (double)parai[4].GetValue();
-                    double edgeexclusion = (double)parai[5].GetValue();
-                    double centerexclusion = (double)parai[6].GetValue();
-                    double centershiftx = (double)parai[7].GetValue();
-                    double centershifty = (double)parai[8].GetValue();
-                    double dieSize = (double)parai[9].GetValue();
-                    try
-                    {
-                        SetConfigure(waferdiameter, dieSize, centershiftx, centershifty, centerexclusion, edgeexclusion);
-                    }
-                    catch { }
-                }
-                if (mRepeatibilitySelect)
-                    SetConfigure(axis, startpos, endpos, stepsize, cycle);
-            }
             try
             {
-                if (mIsAbort) return;
+                foreach (var i in par)
+                {
+                    var para = (IEnumerable<CxValue>)i.GetValue();
+                    var parai = new List<CxValue>();
+                    foreach (var j in para) parai.Add(j);
+                    Axis axis = (Axis)(int)parai[0].GetValue();
+                    double startpos = (double)parai[1].GetValue();
+                    double endpos = (double)parai[2].GetValue();
+                    double stepsize = (double)parai[3].GetValue();
+                    // Mapping parameters sit at indices 4 to 9 of each MovePara entry. A bad value,
+                    // like a bad repeatability range, rejects the request.
+                    if (mWaferMappingSelect)
+                    {
+                        double waferdiameter = (double)parai[4].GetValue();
+                        double edgeexclusion = (double)parai[5].GetValue();
+                        double centerexclusion = (double)parai[6].GetValue();
+                        double centershiftx = (double)parai[7].GetValue();
+                        double centershifty = (double)parai[8].GetValue();
+                        double dieSize = (double)parai[9].GetValue();
+                        SetConfigure(waferdiameter, dieSize, centershiftx, centershifty, centerexclusion, edgeexclusion);
+                    }
+                    if (mRepeatibilitySelect)
+                        SetConfigure(axis, startpos, endpos, stepsize, cycle);
+                }
+                // An abort before the run starts is answered Rejected by the catch below.
+                if (mIsAbort) throw new OperationCanceledException("Aborted");
                 if (mRepeatibilitySelect)
                     ExecuteSampleCalc(ax, report);
                 // Returns X and Rz to 0 after repeatability and before mapping.
@@ -491,8 +488,8 @@ namespace TALTALOR.Metrology.WS
             }
             try
             {
-                if (mIsAbort) return;
-                if (report && mRepeatibilitySelect)
+                // An aborted run skips the report and is answered Rejected below.
+                if (report && mRepeatibilitySelect && !mIsAbort)
                 {
                     double Repeatibility_Sigma = 0;
                     double Repeatibility_Average = 0;
@@ -530,11 +527,11 @@ namespace TALTALOR.Metrology.WS
                 ServiceLocator<INotificationClientService, NotificationClientService>.Service.PostResponse(response);
                 return;
             }
-            // This clears the stage flag only on full success. Exceptions and aborts return before
+            // This clears the stage flag after a full or an aborted run. Exceptions return before
             // it.
             mWaferStage.mIsMetrologyReciprocateRunning.Value = false;
 
-            response = new Response(e.Request, ResponseCode.Accepted, string.Empty);
+            response = mIsAbort ? new Response(e.Request, ResponseCode.Rejected, "Aborted") : new Response(e.Request, ResponseCode.Accepted, string.Empty);
             ServiceLocator<INotificationClientService, NotificationClientService>.Service.PostResponse(response);
             Log.WriteIfEnabled(LogCategory.Trace, Name, "Start ---<<<");
         }
@@ -818,11 +815,12 @@ namespace TALTALOR.Metrology.WS
             mMappingList.Sort((MappingPointRecord x, MappingPointRecord y) => { return x.StagePolarDistance.CompareTo(y.StagePolarDistance) * -2 + x.StagePolarAngle.CompareTo(y.StagePolarAngle); });
             double SWapRPosition = ServiceLocator<IConfigurationClientService, ConfigurationClientService>.Service.GetParameterValue<double>("ECS.WS.SWAP_wafer.swap_r_pos", 0);
             double SWapRzPosition = ServiceLocator<IConfigurationClientService, ConfigurationClientService>.Service.GetParameterValue<double>("ECS.WS.SWAP_wafer.swap_rz_pos", 0);
-            // Moves to the swap position and runs coarse autofocus before the first point. Only
-            // the autofocus result is checked.
+            // Moves to the swap position and runs coarse autofocus before the first point; a
+            // failed move or autofocus throws.
             mps.Add(new MotionParam { Ax = Axis.mYAxis, Pos = SWapRPosition });
             mps.Add(new MotionParam { Ax = Axis.mRzAxis, Pos = SWapRzPosition });
             result = mWaferStage.Move2Point(mps).WaitForCompletion();
+            if (result.Failed) throw new Exception(result.ErrorCode);
             //使用Autofocus
             result = mAutoFocus.CoarseAutoFocus(mAutoFocus.mFocusPlane).WaitForCompletion();
 
@@ -1047,10 +1045,10 @@ namespace TALTALOR.Metrology.WS
                 double CenterShiftX = 0, CenterShiftY = 0;
                 double CenterExclusion = 0, EdgeExclusion = 0;
 
-                // The diameter is read from the DieSize column, not the Diameter column. It is
-                // then passed as the die size, because SetConfigure receives mDiameter as the
+                // The local Diameter is read from the DieSize column, whenever the file has one. It
+                // is then passed as the die size, because SetConfigure receives mDiameter as the
                 // wafer diameter and this value second.
-                if (mDiameterOrder != -1) Diameter = double.Parse(paramTitle[mDieSizeOrder + 1]);
+                if (mDieSizeOrder != -1) Diameter = double.Parse(paramTitle[mDieSizeOrder + 1]);
                 if (mCenterShiftXOrder != -1) CenterShiftX = double.Parse(paramTitle[mCenterShiftXOrder + 1]);
                 if (mCenterShiftYOrder != -1) CenterShiftY = double.Parse(paramTitle[mCenterShiftYOrder + 1]);
                 if (mCenterExclusionOrder != -1) CenterExclusion = double.Parse(paramTitle[mCenterExclusionOrder + 1]);
@@ -1394,9 +1392,8 @@ namespace TALTALOR.Metrology.WS
 
                     double intensity = 0;
                     ICommandResult alignment_result = mSE.GetAlign(false).WaitForCompletion();
-                    // This checks the axis move result, not alignment_result. An alignment failure
-                    // is therefore not logged, and the intensity is still read.
-                    if (result.Failed) Log.WriteIfEnabled(LogCategory.Error, Name, result.ErrorCode);
+                    // An alignment failure is logged, and the intensity is still read.
+                    if (alignment_result.Failed) Log.WriteIfEnabled(LogCategory.Error, Name, alignment_result.ErrorCode);
                     intensity = mSE.mIntensityValue;
                     if (report)
                     {
@@ -2018,6 +2015,7 @@ namespace TALTALOR.Metrology.WS
                     var errorCode = 0x12008;
                     message += string.Format("ErrorCode:{0:x}", errorCode);
                     Log.WriteIfEnabled(LogCategory.Error, mSource, message);
+                    sr.Close();
                 }
                 else
                 {
