@@ -1155,12 +1155,16 @@ namespace TALTALOR.Common.Base
 
             IntPtr ptr = bmpData.Scan0;
 
-            System.Runtime.InteropServices.Marshal.Copy(rgbValues1, 0, ptr, width * height);
+            // One packed row at a time, as in InputOutputByteFlip.
+            for (int y = 0; y < height; y++)
+            {
+                System.Runtime.InteropServices.Marshal.Copy(rgbValues1, y * width, ptr + y * bmpData.Stride, width);
+            }
 
             bmp.UnlockBits(bmpData);
 
             rgbValues = GetByteStreamFromBitmap(width, height, 1, bmp);
-
+            bmp.Dispose();
         }
         #endregion
 
