@@ -1448,7 +1448,8 @@ namespace TALTALOR.Common.Base
             // With fewer rows than unknowns an empty array is returned.
             if (rows < cols - 1) return new double[0];
 
-            //高斯消元法，消成三角形 (one pivot per unknown, also when there are more rows)
+            //高斯消元法，消成三角形
+            // One pivot per unknown, also when there are more rows than unknowns.
             for (int i = 0; i < rows - 1 && i < cols - 1; i++)
             {
                 GaussPivoting(matrix, i, rows, cols);// 行交换，选择主元

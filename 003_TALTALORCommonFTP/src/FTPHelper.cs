@@ -34,8 +34,8 @@ namespace TALTALOR.Common.FTP
             // the upload throw after five tries, even if FTP is reachable.
             Ping();
 
-            //上传文件夹及文件 (ftpPath is a folder, with or without a trailing slash: each of its
-            // levels is created)
+            //上传文件夹及文件
+            // ftpPath is a folder, with or without a trailing slash; each of its levels is created.
             FtpDirectoryAndFile(ftpURI + ftpPath + "/");
             FileInfo fileInfo = new FileInfo(localFile);
             
