@@ -174,15 +174,16 @@ namespace TALTALOR.Common.Base
                     AddLightSpot(ref bmp);
                 }
                 bmp.Save(path, ImageFormat.Png);
-                bmp.Dispose();
-                // addr is the unmanaged pixel buffer behind bmp; it is freed only after the bitmap
-                // is saved and disposed, so the bitmap never reads freed memory.
-                Marshal.FreeHGlobal(addr);
             }
             catch (Exception ex)
             {
                 Log.WriteIfEnabled(LogCategory.Image, Name, "Save Img Failed, Ignore! " + ex.Message);
-                // A failed save still releases the bitmap and its pixel buffer.
+            }
+            finally
+            {
+                // Saved or not, the bitmap is disposed. addr is the unmanaged pixel buffer behind
+                // bmp; it is freed only after the bitmap is disposed, so the bitmap never reads
+                // freed memory.
                 if (bmp != null) bmp.Dispose();
                 Marshal.FreeHGlobal(addr);
             }

@@ -548,13 +548,13 @@ namespace TALTALOR.PeripheralProxy
                 vResult = this.PerformDisConnectServer();
                 if (vResult.Failed) return vResult;
                 vResult = base.PerformShutdown();
-                if (vResult.Succeeded) mModuleState = CustomModuleState.NotInitialized;
                 if (vResult.Failed)
                 {
                     Log.WriteIfEnabled(LogCategory.Error, Name, "PerformShutdown Failed, " +
                                           "Exception:{0} ---<<<", vResult.ErrorCode);
                     return vResult;
                 }
+                mModuleState = CustomModuleState.NotInitialized;
 
             }
             catch (DeviceException vex)
